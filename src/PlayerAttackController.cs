@@ -14,14 +14,14 @@ public class PlayerAttackController : MonoBehaviour {
         if (swordHitbox.IsTouchingLayers(LayerMask.GetMask("EnemyLayer"))) {
             if (other.CompareTag("Spider") && !other.GetComponent<SpiderController>().isDead) {
                 Instantiate(impactEffect, other.transform.position, Quaternion.identity);
-                // The coroutine runs on this component, so it stops if this object is disabled or
-                // destroyed before it finishes.
-                StartCoroutine(other.GetComponent<SpiderController>().MakeSpiderKnockback());
+                // The coroutine runs on the spider itself, so it goes on after the hitbox is
+                // deactivated.
+                other.GetComponent<SpiderController>().StartCoroutine(other.GetComponent<SpiderController>().MakeSpiderKnockback());
             }
             else if (other.CompareTag("Bat") && !other.GetComponent<BatController>().isDead) {
                 Instantiate(impactEffect, other.transform.position, Quaternion.identity);
                 other.GetComponent<BatController>().TakeDamage(1);
-                StartCoroutine(other.GetComponent<BatController>().MakeBatKnockback());
+                other.GetComponent<BatController>().StartCoroutine(other.GetComponent<BatController>().MakeBatKnockback());
             }
             else if (other.CompareTag("Boar") && !other.GetComponent<BoarController>().isDead) {
                 Instantiate(impactEffect, other.transform.position, Quaternion.identity);
