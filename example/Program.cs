@@ -52,7 +52,7 @@ public static class Program {
             buttons[what].click();
             Frames(1, null);
         }
-        else if (w[0] == "show" && w.Length == 2) return Show(what) + State();
+        else if (w[0] == "show" && w.Length > 1) return Show(string.Join(" ", w[1..])) + State();
         else return "unknown: " + line.Trim();
         return State();
     }
