@@ -78,10 +78,10 @@ public static class Program {
             + $" time {Time.timeScale} pause {(GameObject.Find("PausePanel") ? "shown" : "hidden")} cursor {(Cursor.visible ? "visible" : "hidden")}";
     }
 
-    // The named object, active or not: its place and each component's public and serialized
+    // The named object, active or not (an active one first): its place and each component's public and serialized
     // values.
     private static string Show(string name) {
-        GameObject go = Engine.objects.FirstOrDefault(o => o.name == name);
+        GameObject go = Engine.objects.OrderBy(o => !o.activeInHierarchy).FirstOrDefault(o => o.name == name);
         if (!go) return $"no object {name}\n";
         string text = $"{name}: {(go.activeInHierarchy ? "active" : "inactive")} at {go.transform.position}\n";
         foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform))) {

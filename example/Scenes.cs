@@ -57,6 +57,8 @@ public static class Scenes {
         GameObject impact = Effect("ImpactEffect", prefabs), bleed = Effect("BleedEffect", prefabs);
         GameObject pickup = Effect("PickupEffect", prefabs), blood = Effect("BloodEffect", prefabs);
         GameObject coin = Collectible("Coin", "Coin", 0, 0, prefabs, pickup);
+        GameObject potion = Collectible("HealthPotion", "HealthPotion", 0, 0, prefabs, pickup);
+        potion.GetComponent<CollectiblesScript>().healAmount = 25;
         GameObject arrow = Make("Arrow", 0, 0, prefabs);
         Body(arrow, 0);
         Box<BoxCollider2D>(arrow, 0.6f, 0.1f, 0, 0, true);
@@ -157,7 +159,7 @@ public static class Scenes {
         var boarController = boar.AddComponent<BoarController>();
         boarController.walkingSpeed = 2;
         boarController.runningSpeed = 4;
-        boarController.spawnLoot = coin;
+        boarController.spawnLoot = potion;
         boarController.bleedEffect = bleed;
         boarController.HealthBar = Bar(boar, 3);
         boarController.scanRadius = 5;

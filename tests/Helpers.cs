@@ -20,7 +20,7 @@ public abstract class Play {
         return state;
     }
 
-    protected static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name);
+    protected static GameObject Find(string name) => Engine.objects.OrderBy(o => !o.activeInHierarchy).FirstOrDefault(o => o.name == name);
     protected static T Get<T>(string name) => Find(name).GetComponent<T>();
     protected static int Count(string name) => Engine.objects.Count(o => o.name == name);
     protected static GameManager Game => GameManager.instance;

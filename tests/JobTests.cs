@@ -120,7 +120,7 @@ public class JobTests : Play {
         for (int i = 0; i < 6 && !boar.isDead; i++) Run("press mouse", "wait 45");
         Assert.True(boar.isDead);
         Assert.Equal(0, boar.HealthBar.value);
-        Assert.Equal(1, Count("Coin(Clone)") + Game.currentCoin);
+        Assert.True(Count("HealthPotion(Clone)") == 1 || Game.currentHealth == 100);
         Run("wait 180");
         Assert.Null(Find("Boar"));
     }
@@ -210,12 +210,12 @@ public class JobTests : Play {
         Assert.Equal("1", Get<TMP_Text>("CoinText").text);
         PutHero(17.5f);
         Run("hold right 10");
-        Assert.NotNull(Find("HealthPotion"));
+        Assert.NotNull(GameObject.Find("HealthPotion"));
         Game.currentHealth = 90;
         PutHero(20);
         Run("hold left 20");
         Assert.Equal(100, Game.currentHealth);
-        Assert.Null(Find("HealthPotion"));
+        Assert.Null(GameObject.Find("HealthPotion"));
     }
 
     [Fact]
