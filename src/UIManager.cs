@@ -71,6 +71,7 @@ public class UIManager : MonoBehaviour {
     }
 
     public void StartGame() {
+        Time.timeScale = 1;
         SceneManager.LoadScene("EntryScene");
     }
 
@@ -79,6 +80,7 @@ public class UIManager : MonoBehaviour {
     }
 
     public void RestartGame() {
+        Time.timeScale = 1;
         SceneManager.LoadScene("EntryScene");
     }
 }
