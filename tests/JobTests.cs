@@ -334,5 +334,8 @@ public class JobTests : Play {
         Assert.Equal(x, Hero.transform.position.x);
         Assert.Contains("player (0.00, 0.00)", Run("click restart"));
         Assert.True(Hero.enabled);
+        PutHero(90);
+        Run("hold right 20", "press esc");
+        Assert.EndsWith("time 1 pause hidden cursor hidden", Run("click restart"));
     }
 }
