@@ -22,6 +22,7 @@ public class LanternController : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
+            CancelInvoke("LanternOff");
             lanternSpriteRenderer.sprite = lanternOnSprite;
             lanternOnSound.pitch = Random.Range(0.95f, 1.05f);
             lanternOnSound.volume = 0.34f;
@@ -33,8 +34,7 @@ public class LanternController : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            // Turns off 0.8 s after the player leaves; re-entering in that window does not cancel
-            // it, so it may switch off while the player is inside.
+            // Turns off 0.8 s after the player leaves, unless the player re-enters first.
             Invoke("LanternOff", 0.8f);
         }
     }

@@ -28,6 +28,7 @@ namespace UnityEngine {
             public MonoBehaviour owner;
             public IEnumerator body;
             public double at;
+            public string invoke;
         }
 
         private sealed class Tweening {
@@ -106,8 +107,8 @@ namespace UnityEngine {
             foreach (Transform child in go.transform.children.ToArray()) Wake(child.gameObject);
         }
 
-        internal static Coroutine Run(MonoBehaviour owner, IEnumerator body) {
-            var r = new Routine { owner = owner, body = body };
+        internal static Coroutine Run(MonoBehaviour owner, IEnumerator body, string invoke = null) {
+            var r = new Routine { owner = owner, body = body, invoke = invoke };
             if (Step(r)) routines.Add(r);
             return new Coroutine();
         }

@@ -98,7 +98,9 @@ namespace UnityEngine {
     public class MonoBehaviour : Behaviour {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
 
-        public void Invoke(string methodName, float time) => StartCoroutine(Later(methodName, time));
+        public void Invoke(string methodName, float time) => Engine.Run(this, Later(methodName, time), methodName);
+
+        public void CancelInvoke(string methodName) => Engine.routines.RemoveAll(r => r.owner == this && r.invoke == methodName);
 
         private IEnumerator Later(string methodName, float time) {
             yield return new WaitForSeconds(time);
