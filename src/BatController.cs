@@ -94,6 +94,7 @@ public class BatController : MonoBehaviour
             attackTimer = attackTime;
             isDead = true;
             anim.SetTrigger("die");
+            Instantiate(spawnLoot, transform.position, Quaternion.identity);
             Destroy(gameObject, 3f);
         }
     }
@@ -108,14 +109,16 @@ public class BatController : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         SoundManager.instance.PlaySound(1);
         currentHealth -= 1;
+        UpdateHealthBar();
         if(currentHealth <= 0)
         {
+            // TakeDamage, called first by the sword, may have killed the bat and dropped its loot.
+            if (!isDead) Instantiate(spawnLoot, transform.position, Quaternion.identity);
             isDead = true;
             edgeCollider.enabled = false;
             rb.gravityScale = 1;
             gameObject.GetComponent<BoxCollider2D>().enabled = true;
             anim.SetTrigger("die");
-            Instantiate(spawnLoot, transform.position, Quaternion.identity);
             Destroy(gameObject, 3f);
         }
         else

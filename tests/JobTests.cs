@@ -144,6 +144,7 @@ public class JobTests : Play {
     [Fact]
     public void Job10_SpiderPatrolsChasesBitesAndDiesDroppingLoot() {
         var spider = Get<SpiderController>("Spider");
+        var bat = Get<BatController>("Bat");
         Run("wait 50");
         Assert.Equal(60, spider.transform.position.x, 2);
         Run("wait 60");
@@ -160,7 +161,8 @@ public class JobTests : Play {
         for (int i = 0; i < 8 && !spider.isDead; i++) Run("press mouse", "wait 30");
         Assert.True(spider.isDead);
         Assert.False(spider.spiderHealthbar.gameObject.activeSelf);
-        Assert.Equal(1, Count("Coin(Clone)") + Game.currentCoin);
+        // The bat comes at the hero and meets the arrows too; each dead enemy leaves a coin.
+        Assert.Equal(bat.isDead ? 2 : 1, Count("Coin(Clone)") + Game.currentCoin);
     }
 
     [Fact]
