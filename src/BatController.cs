@@ -17,7 +17,7 @@ public class BatController : MonoBehaviour
     public float attackTime;
     private float attackTimer;
     private float distance;
-    private int isFacingRight;
+    private int facingDirection;
     public int maxHealth;
     public int currentHealth;
     public bool isDead;
@@ -67,8 +67,8 @@ public class BatController : MonoBehaviour
     void BatRotate()
     {
         // Stored as 1/-1 and written straight into localScale.x to mirror the sprite.
-        isFacingRight = transform.position.x < target.position.x ? 1 : -1;
-        transform.localScale = new Vector3(isFacingRight, 1, 1);
+        facingDirection = transform.position.x < target.position.x ? 1 : -1;
+        transform.localScale = new Vector3(facingDirection, 1, 1);
     }
 
     /// <summary>

@@ -16,7 +16,7 @@ public class BoarController : MonoBehaviour
     public float chargeTime;
     public float chargeTimer;
     private Vector2 playerLocation;
-    private int isFacingRight;
+    private int facingDirection;
     public int maxHealth;
     public int currentHealth;
     
@@ -61,7 +61,7 @@ public class BoarController : MonoBehaviour
             // in range a new charge begins the next frame.
             if(chargeTimer > 0)
             {
-                rb.linearVelocityX = runningSpeed * isFacingRight;
+                rb.linearVelocityX = runningSpeed * facingDirection;
                 anim.SetBool("isRunning",true);
             }
             else
@@ -109,12 +109,12 @@ public class BoarController : MonoBehaviour
     }
 
     /// <summary>
-    /// isFacingRight is also the charge direction sign, so this must run before charging.
+    /// facingDirection is also the charge direction sign, so this must run before charging.
     /// </summary>
     void Rotate()
     {
-        isFacingRight = transform.position.x < playerLocation.x ? 1 : -1;
-        rb.transform.localScale = isFacingRight == 1 ? new Vector3(1, 1, 1 ) : new Vector3(-1, 1, 1);
+        facingDirection = transform.position.x < playerLocation.x ? 1 : -1;
+        rb.transform.localScale = facingDirection == 1 ? new Vector3(1, 1, 1 ) : new Vector3(-1, 1, 1);
     }
 
     private void UpdateHealthbar()
