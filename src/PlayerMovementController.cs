@@ -134,10 +134,10 @@ public class PlayerMovementController : MonoBehaviour {
         isAttacking = true;
         yield return new WaitForSeconds(0.44f);
         SoundManager.instance.PlaySoundWithRandomPitch(7);
-        GameObject temp = Instantiate(arrow, projectileSpawnPoint.position, Quaternion.identity);
+        GameObject firedArrow = Instantiate(arrow, projectileSpawnPoint.position, Quaternion.identity);
         int facingDirection = isFacingRight ? 1 : -1;
-        temp.transform.localScale = new Vector3(facingDirection, 1, 1);
-        temp.GetComponent<Rigidbody2D>().linearVelocity = new Vector2(facingDirection * 15f, 0f);
+        firedArrow.transform.localScale = new Vector3(facingDirection, 1, 1);
+        firedArrow.GetComponent<Rigidbody2D>().linearVelocity = new Vector2(facingDirection * 15f, 0f);
         isAttacking = false;
     }
 

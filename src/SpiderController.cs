@@ -58,9 +58,9 @@ public class SpiderController : MonoBehaviour
         {
             // Chase target keeps the spider's own y and z, so it only moves horizontally toward
             // the player.
-            Vector3 playerPositionDistance = new Vector3(playerPosition.position.x, transform.position.y, transform.position.z);
+            Vector3 chaseTarget = new Vector3(playerPosition.position.x, transform.position.y, transform.position.z);
             anim.SetBool("isMoving", true);
-            transform.position = Vector2.MoveTowards(transform.position, playerPositionDistance, spiderSpeed * Time.deltaTime);
+            transform.position = Vector2.MoveTowards(transform.position, chaseTarget, spiderSpeed * Time.deltaTime);
             // Equal x leaves the facing unchanged to avoid flicker when directly under or above
             // the player.
             if (playerPosition.position.x > transform.position.x)
