@@ -17,7 +17,7 @@ public class FinishFlag : MonoBehaviour
         {
             // Expects an object named Sounds whose first child's first child holds an AudioSource;
             // a missing one throws.
-            AudioSource winAudioSource = GameObject.Find("Sounds").transform.GetChild(0).transform.GetChild(0).GetComponent<AudioSource>();
+            AudioSource winAudioSource = GameObject.Find("Sounds").transform.GetChild(0).GetChild(0).GetComponent<AudioSource>();
             
             finish.SetActive(true);
             
@@ -31,7 +31,7 @@ public class FinishFlag : MonoBehaviour
             // Disabling the movement script stops input, and zeroing velocity stops any leftover
             // slide.
             PlayerMovementController.instance.enabled = false;
-            PlayerMovementController.instance.GetComponent<PlayerMovementController>().rb.linearVelocity= Vector2.zero;
+            PlayerMovementController.instance.rb.linearVelocity= Vector2.zero;
         }
     }
 }

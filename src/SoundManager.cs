@@ -24,7 +24,7 @@ public class SoundManager : MonoBehaviour {
         GameObject sounds = GameObject.Find("Sounds");
         // Expects a "Sounds" object whose first child's first child holds the music source; a
         // different hierarchy throws here.
-        bgMusic = sounds.transform.GetChild(0).transform.GetChild(0).GetComponent<AudioSource>();
+        bgMusic = sounds.transform.GetChild(0).GetChild(0).GetComponent<AudioSource>();
         // allSounds combines effects and music so pause can stop them all together.
         allSounds = soundsEffects.Concat(new AudioSource[] { bgMusic }).ToArray();
     }

@@ -9,12 +9,12 @@ public class WeaponPickupController : MonoBehaviour {
     private void OnTriggerEnter2D(Collider2D other) {
         if (other.CompareTag("Player")) {
             if (weaponName == "sword") {
-                PlayerMovementController.instance.GetComponent<PlayerMovementController>().SpriteChange("sword");
+                PlayerMovementController.instance.SpriteChange("sword");
             }
             // SpriteChange has no "spear" case, so this branch leaves the active visuals
             // unchanged.
             if (weaponName == "spear") {
-                PlayerMovementController.instance.GetComponent<PlayerMovementController>().SpriteChange("spear");
+                PlayerMovementController.instance.SpriteChange("spear");
             }
             Destroy(gameObject);
         }
