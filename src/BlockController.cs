@@ -10,7 +10,7 @@ public class BlockController : MonoBehaviour
     public Transform bottomPoint;
     public LayerMask playerLayer;
     private bool isAnimStarted = false;
-    private bool isAnimFinished = false;
+    private bool wasBumped = false;
     public GameObject coinPrefab;
     private Vector3 coinPosition;
     /// <summary>
@@ -40,9 +40,9 @@ public class BlockController : MonoBehaviour
 
     void CheckCollision()
     {
-        // isAnimFinished is set on the first hit and never cleared, so the block pays out one coin
+        // wasBumped is set on the first hit and never cleared, so the block pays out one coin
         // only.
-        if (!isAnimFinished)
+        if (!wasBumped)
         {
             // Short 0.1-unit ray down from bottomPoint: only a player touching the underside
             // triggers the bump.
@@ -52,7 +52,7 @@ public class BlockController : MonoBehaviour
                 SoundManager.instance.PlaySoundWithRandomPitch(10);
                 anim.Play("mat");
                 isAnimStarted = true;
-                isAnimFinished = true;
+                wasBumped = true;
                 Instantiate(coinPrefab, coinPosition, Quaternion.identity);
             }
         }
