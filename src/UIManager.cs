@@ -23,7 +23,6 @@ public class UIManager : MonoBehaviour {
         }
     }
 
-    [System.Obsolete("Obsolete")]
     void Start() {
         isPaused = false;
         // The panel starts hidden to match isPaused being false.
