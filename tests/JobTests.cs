@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>One test for each job of the game, played from the example's scenes.</summary>
 public class JobTests : Play {
     [Fact]
-    public void Job01_StartLoadsTheLevelFadesInAndHidesTheCursor() {
+    public void StartLoadsTheLevelFadesInAndHidesTheCursor() {
         Program.Boot();
         Assert.StartsWith("[Main Menu]", Program.State());
         Assert.True(Cursor.visible);
@@ -23,14 +23,14 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job02_QuitEndsTheProgram() {
+    public void QuitEndsTheProgram() {
         Program.Boot();
         Run("click quit");
         Assert.True(Application.quitRequested);
     }
 
     [Fact]
-    public void Job03_WalksFacesAndJumpsTwiceButNotThrice() {
+    public void WalksFacesAndJumpsTwiceButNotThrice() {
         Run("hold right 30");
         Assert.InRange(Hero.transform.position.x, 2, 3);
         Assert.Equal(1, Hero.transform.localScale.x);
@@ -48,7 +48,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job04_CameraFollowsInsideTheLevelBoundsWithTheBackgrounds() {
+    public void CameraFollowsInsideTheLevelBoundsWithTheBackgrounds() {
         Transform cam = Find("Main Camera").transform, backgrounds = Find("Backgrounds").transform;
         Run("hold left 60");
         Assert.Equal(-12 + 5 * 16 / 9f, cam.position.x, 2);
@@ -59,7 +59,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job05_KeysSwapWeaponsAndThePickupGivesTheSword() {
+    public void KeysSwapWeaponsAndThePickupGivesTheSword() {
         Assert.Contains("weapon sword", Run("press 2"));
         Assert.Contains("weapon bow", Run("press 3"));
         Assert.Contains("weapon none", Run("press 1"));
@@ -68,7 +68,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job06_SwordHurtsTheSpiderAndBatAndHitsTheDummy() {
+    public void SwordHurtsTheSpiderAndBatAndHitsTheDummy() {
         PutHero(5);
         Run("press 2", "press mouse", "wait 10");
         Assert.True(Find("SwordHitbox").activeSelf);
@@ -94,7 +94,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job07_BowShootsAnArrowThatPassesTheDummyAndHitsTheCrate() {
+    public void BowShootsAnArrowThatPassesTheDummyAndHitsTheCrate() {
         PutHero(3.5f);
         Run("hold right 2", "press 3", "press mouse", "wait 20");
         Assert.Equal(0, Count("Arrow(Clone)"));
@@ -108,7 +108,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job08_BoarChargesHurtsAndDiesDroppingLoot() {
+    public void BoarChargesHurtsAndDiesDroppingLoot() {
         PutHero(35.5f);
         Run("wait 60");
         Assert.Equal(80, Game.currentHealth);
@@ -126,7 +126,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job09_BatFliesAtTheHeroBitesWithACooldownAndFallsWhenDead() {
+    public void BatFliesAtTheHeroBitesWithACooldownAndFallsWhenDead() {
         var bat = Get<BatController>("Bat");
         PutHero(46);
         Run("press 2", "wait 30");
@@ -142,7 +142,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job10_SpiderPatrolsChasesBitesAndDiesDroppingLoot() {
+    public void SpiderPatrolsChasesBitesAndDiesDroppingLoot() {
         var spider = Get<SpiderController>("Spider");
         var bat = Get<BatController>("Bat");
         Run("wait 50");
@@ -166,7 +166,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job11_DamageShowsAndDeathReloadsWithCoinsAndHealthReset() {
+    public void DamageShowsAndDeathReloadsWithCoinsAndHealthReset() {
         PutHero(14.5f);
         Run("hold right 10");
         Assert.Equal(1, Game.currentCoin);
@@ -184,7 +184,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job12_HazardsHurtTheirSoundGrowsNearerAndThePitKills() {
+    public void HazardsHurtTheirSoundGrowsNearerAndThePitKills() {
         PutHero(62);
         Run("wait 2");
         var sfx = Get<AudioSource>("DamageZone");
@@ -206,7 +206,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job13_CoinsCountAndThePotionHealsUpToTheMaximumOnly() {
+    public void CoinsCountAndThePotionHealsUpToTheMaximumOnly() {
         PutHero(14.5f);
         Run("hold right 10");
         Assert.Equal("1", Get<TMP_Text>("CoinText").text);
@@ -221,7 +221,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job14_BlockBumpedFromBelowGivesOneCoinOnce() {
+    public void BlockBumpedFromBelowGivesOneCoinOnce() {
         PutHero(12);
         Run("press jump", "wait 20");
         Assert.Equal(1, Count("Coin(Clone)"));
@@ -232,7 +232,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job15_CrateBreaksAfterThreeHitsIntoCoins() {
+    public void CrateBreaksAfterThreeHitsIntoCoins() {
         PutHero(7.5f);
         Run("press 2");
         for (int i = 0; i < 3; i++) Run("press mouse", "wait 30");
@@ -243,7 +243,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job16_DummyPlaysItsHitWithoutHealth() {
+    public void DummyPlaysItsHitWithoutHealth() {
         PutHero(5);
         Run("press 2", "press mouse", "wait 12");
         Assert.Equal("hit", Get<Animator>("Dummy").state);
@@ -253,7 +253,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job17_LeverSlidesTheDoorDownAndOpensTheWay() {
+    public void LeverSlidesTheDoorDownAndOpensTheWay() {
         PutHero(28);
         Run("hold right 60");
         Assert.Equal(29.1f, Hero.transform.position.x, 2);
@@ -267,7 +267,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job18_LanternLightsOnEntryAndGoesOutAfterLeaving() {
+    public void LanternLightsOnEntryAndGoesOutAfterLeaving() {
         var look = Get<SpriteRenderer>("Lantern");
         PutHero(19);
         Run("hold right 15");
@@ -281,7 +281,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job19_BirdFliesWithWaitsBlacksmithIsHeardNearAndEffectsEnd() {
+    public void BirdFliesWithWaitsBlacksmithIsHeardNearAndEffectsEnd() {
         Transform bird = Find("Bird").transform;
         Run("wait 50");
         Assert.Equal(20, bird.position.x, 2);
@@ -297,7 +297,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job20_PauseStopsTimeAndSoundsAndResumes() {
+    public void PauseStopsTimeAndSoundsAndResumes() {
         var music = Get<AudioSource>("BgMusic");
         Assert.EndsWith("time 0 pause shown cursor visible", Run("press esc"));
         Assert.True(music.paused);
@@ -311,7 +311,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job21_ExitFadesOutAndLoadsItsSceneCarryingCoinsAndHealth() {
+    public void ExitFadesOutAndLoadsItsSceneCarryingCoinsAndHealth() {
         PutHero(14.5f);
         Run("hold right 10");
         PutHero(68.5f);
@@ -324,7 +324,7 @@ public class JobTests : Play {
     }
 
     [Fact]
-    public void Job22_FinishFlagShowsThePanelPlaysItsClipAndStopsTheHero() {
+    public void FinishFlagShowsThePanelPlaysItsClipAndStopsTheHero() {
         PutHero(90);
         Run("hold right 20");
         Assert.True(Find("FinishPanel").activeSelf);
